@@ -1,0 +1,2 @@
+public class DALTELIX_MD5 {
+}
