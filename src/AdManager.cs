@@ -1,4 +1,3 @@
-using Soomla;
 using UnityEngine;
 using System;
 using System.Collections.Generic;

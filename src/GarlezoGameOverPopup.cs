@@ -31,9 +31,18 @@ public class GarlezoGameOverPopup : MonoBehaviour
 	// -- DELEGATES -------------------------
 
 	private void ReplayButtonHasBeenHit() {
+		Destroy(gameObject);
 	}
 
+	/// <summary>
+	/// From the game scene, goes back to the menu, which sits just before it, as MenuInGame does.
+	/// </summary>
 	private void MenuButtonHasBeenHit() {
+		Destroy(gameObject);
+		if(Application.loadedLevelName == "Main") {
+			SoundsManager.manager.StopAmbientSound();
+			Application.LoadLevel(Application.loadedLevel-1);
+		}
 	}
 
 	/// <summary>

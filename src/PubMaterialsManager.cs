@@ -2,7 +2,6 @@ using UnityEngine;
 using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
-using Soomla;
 
 public class PubMaterialsManager : MonoBehaviour {
 	public delegate void PubMaterialNotification(PUBMATERIAL pubMaterial);
