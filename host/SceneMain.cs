@@ -62,14 +62,13 @@ public static class SceneMain
 	const int MaxChipsForAnimation = 10;
 	const float ChipThickness = 0.05f;
 
-	// Slot x positions on the table and in the GUI, left to right.
-	static readonly float[] SlotX = { -3f, 0f, 3f };
-
 	// ---------------------------------------------------------------------------------------------
 
 	// Clips are assets: made once and kept for the whole run, as CutsceneManager adds its events
 	// to them only the first time the scene starts (its static hasBeenInitialized).
 	static Dictionary<string, AnimationClip> clips;
+	// The 3D chip models, assets too: made once (again after Engine.Reset destroys them).
+	static readonly GameObject[] chipModels = new GameObject[4];
 
 	public static void Build()
 	{
@@ -81,60 +80,33 @@ public static class SceneMain
 		Camera camGui = cameraGui.AddComponent<Camera>();
 		camGui.orthographic = true;
 
-		// The table: bet circles, shoe, discard pile, the table itself
+		// The table: its renderer (the felt is material 1), the bet circles (their materials fade)
 		GameObject table = global::Build.Obj("Table");
 		MeshRenderer tableRenderer = table.AddComponent<MeshRenderer>();
-		tableRenderer.materials = new Material[] { global::Build.NewAsset<Material>("TableWood"), global::Build.NewAsset<Material>("TableFelt") };  // [1] takes the printed felt
+		tableRenderer.materials = new Material[] { global::Build.NewAsset<Material>("TableWood"), global::Build.NewAsset<Material>("TableFelt") };
 		GameObject[] circles = new GameObject[3];
 		for (int i = 0; i < 3; i++)
 		{
-			circles[i] = global::Build.Obj("BetCircle" + (i + 1), table, SlotX[i], 0f, -2f);
+			circles[i] = global::Build.Obj("BetCircle" + (i + 1), table);
 			circles[i].AddComponent<MeshRenderer>().material = global::Build.NewAsset<Material>("BetCircle");
 		}
-		GameObject shoe = global::Build.Obj("Shoe", table, 4f, 0.2f, 3f);
-		GameObject cutCard = global::Build.Obj("CutCard", shoe);
-		GameObject discard = global::Build.Obj("Discard", table, -4f, 0.2f, 3f);
 
 		// The dealer, her hand bone, her animations
 		GameObject dealer = global::Build.Obj("Dealer", null, 0f, 0f, 5f);
-		GameObject handBone = global::Build.Obj("HandBone", dealer, 0.5f, 1f, -0.5f);
+		GameObject handBone = global::Build.Obj("HandBone", dealer);
 		Animation dealerAnimation = dealer.AddComponent<Animation>();
 		foreach (var c in DealerClips)
 			dealerAnimation.AddClip(Clip(c.media, c.length), c.media);
 
-		// 3D cards
-		GameObject cardsGo = global::Build.Obj("CardsAnimationManager", table);
-		CardsAnimationManager cards = cardsGo.AddComponent<CardsAnimationManager>();
-		cards.spawnPointForCards = global::Build.Obj("CardSpawnPoint", shoe).transform;
-		cards.EventailSlot1 = TableEventail("EventailSlot1", cardsGo, SlotX[0], -1f);
-		cards.EventailSlot1Split1 = TableEventail("EventailSlot1Split1", cardsGo, SlotX[0] + 0.6f, -1f);
-		cards.EventailSlot1Split2 = TableEventail("EventailSlot1Split2", cardsGo, SlotX[0] - 0.6f, -1f);
-		cards.EventailSlot2 = TableEventail("EventailSlot2", cardsGo, SlotX[1], -1f);
-		cards.EventailSlot2Split1 = TableEventail("EventailSlot2Split1", cardsGo, SlotX[1] + 0.6f, -1f);
-		cards.EventailSlot2Split2 = TableEventail("EventailSlot2Split2", cardsGo, SlotX[1] - 0.6f, -1f);
-		cards.EventailSlot3 = TableEventail("EventailSlot3", cardsGo, SlotX[2], -1f);
-		cards.EventailSlot3Split1 = TableEventail("EventailSlot3Split1", cardsGo, SlotX[2] + 0.6f, -1f);
-		cards.EventailSlot3Split2 = TableEventail("EventailSlot3Split2", cardsGo, SlotX[2] - 0.6f, -1f);
-		cards.EventailDealer = TableEventail("EventailDealer", cardsGo, 0f, 2f);
-		cards.HoleCardPlaceholder = global::Build.Obj("HoleCardPlaceholder", cardsGo, 0.8f, 0f, 2f).transform;
-		global::Build.FillNulls(cards);
+		// 3D cards (spawn point, card layouts, hole card place: blank)
+		global::Build.Add<CardsAnimationManager>(global::Build.Obj("CardsAnimationManager", table));
 
-		// Chip piles
-		GameObject chipsGo = global::Build.Obj("ChipsManager", table);
-		ChipsManager chips = chipsGo.AddComponent<ChipsManager>();
-		chips.chipsMontainPlaceholder_Slot1 = global::Build.Obj("ChipsSlot1", chipsGo, SlotX[0], 0f, -2f).transform;
-		chips.chipsMontainPlaceholder_Slot1_Split = global::Build.Obj("ChipsSlot1Split", chipsGo, SlotX[0] - 0.6f, 0f, -2f).transform;
-		chips.chipsMontainPlaceholder_Slot2 = global::Build.Obj("ChipsSlot2", chipsGo, SlotX[1], 0f, -2f).transform;
-		chips.chipsMontainPlaceholder_Slot2_Split = global::Build.Obj("ChipsSlot2Split", chipsGo, SlotX[1] - 0.6f, 0f, -2f).transform;
-		chips.chipsMontainPlaceholder_Slot3 = global::Build.Obj("ChipsSlot3", chipsGo, SlotX[2], 0f, -2f).transform;
-		chips.chipsMontainPlaceholder_Slot3_Split = global::Build.Obj("ChipsSlot3Split", chipsGo, SlotX[2] - 0.6f, 0f, -2f).transform;
-		chips.chipsMontainPlaceholder_ForInsurance_Slot1 = global::Build.Obj("InsuranceSlot1", chipsGo, SlotX[0], 0f, -0.5f).transform;
-		chips.chipsMontainPlaceholder_ForInsurance_Slot2 = global::Build.Obj("InsuranceSlot2", chipsGo, SlotX[1], 0f, -0.5f).transform;
-		chips.chipsMontainPlaceholder_ForInsurance_Slot3 = global::Build.Obj("InsuranceSlot3", chipsGo, SlotX[2], 0f, -0.5f).transform;
-		chips.prefabOfChip1 = Engine.NewPrefab("Chip1_3D");
-		chips.prefabOfChip2 = Engine.NewPrefab("Chip2_3D");
-		chips.prefabOfChip3 = Engine.NewPrefab("Chip3_3D");
-		chips.prefabOfChip4 = Engine.NewPrefab("Chip4_3D");
+		// Chip piles (placeholders: blank)
+		ChipsManager chips = global::Build.Obj("ChipsManager", table).AddComponent<ChipsManager>();
+		chips.prefabOfChip1 = ChipModel(0);
+		chips.prefabOfChip2 = ChipModel(1);
+		chips.prefabOfChip3 = ChipModel(2);
+		chips.prefabOfChip4 = ChipModel(3);
 		chips.epaisseurPourUnJeton = ChipThickness;
 		chips.OffsetOfLeftStack = new Vector2(-0.3f, 0.3f);
 		chips.OffsetOfRightStack = new Vector2(0.3f, 0f);
@@ -205,10 +177,8 @@ public static class SceneMain
 		}
 		game.cameraGuiTransform = cameraGui.transform;
 		game.camera3D = cam3D;
-		game.cutCardTransform = cutCard.transform;
 		game.cutCardMarge = 0.05f;
 		game.sabotSize = 1f;
-		game.gameObjectDefausse = discard;
 		game.epaisseurDefausse = 0.5f;
 		game.slot1CircleGameObject = circles[0];
 		game.slot2CircleGameObject = circles[1];
@@ -217,7 +187,7 @@ public static class SceneMain
 		game.croupiereTransform = dealer.transform;
 		game.targetRatio = 1.5f;
 		game.guiTransformsToTranslate = new List<Transform> { actionButtons.transform };
-		global::Build.FillNulls(game);
+		global::Build.FillNulls(game);  // the shoe's material, the cut card, the discard pile, the table textures
 	}
 
 	/// <summary>
@@ -248,7 +218,7 @@ public static class SceneMain
 		gui.MenuButton = Button("MenuButton", root, gui, "MenuButtonPressed", "MENU");
 
 		// Chips to drag, each with a label and a pile drawn behind it
-		GameObject chipsRow = global::Build.Obj("Chips", root, 0f, -4f, 0f);
+		GameObject chipsRow = global::Build.Obj("Chips", root);
 		gui.betDragAndDropDelegate = chipsRow.AddComponent<BetDragAndDropDelegate>();
 		UIButton[] chips = new UIButton[4];
 		SpriteText[] chipLabels = new SpriteText[4];
@@ -256,10 +226,10 @@ public static class SceneMain
 		SpriteText[] pileLabels = new SpriteText[4];
 		for (int i = 0; i < 4; i++)
 		{
-			GameObject chip = global::Build.Obj("Chip" + (i + 1), chipsRow, -3f + 2f * i, 0f, 0f);
+			GameObject chip = global::Build.Obj("Chip" + (i + 1), chipsRow);
 			chips[i] = chip.AddComponent<UIButton>();
 			chipLabels[i] = global::Build.Text("Label", chip);
-			GameObject pile = global::Build.Obj("ChipPile" + (i + 1), chipsRow, -3f + 2f * i, 0f, 0.1f);
+			GameObject pile = global::Build.Obj("ChipPile" + (i + 1), chipsRow);
 			piles[i] = pile.AddComponent<PackedSprite>();
 			pileLabels[i] = global::Build.Text("Label", pile);
 		}
@@ -268,41 +238,33 @@ public static class SceneMain
 		gui.textureBehindChip1 = piles[0]; gui.textureBehindChip2 = piles[1]; gui.textureBehindChip3 = piles[2]; gui.textureBehindChip4 = piles[3];
 		gui.labelBehindChip1 = pileLabels[0]; gui.labelBehindChip2 = pileLabels[1]; gui.labelBehindChip3 = pileLabels[2]; gui.labelBehindChip4 = pileLabels[3];
 
-		// Drop targets (slots, tip box), their clear buttons and bet labels
-		gui.tipCollider = DropTarget("TipCollider", root, 0f, 3f);
-		gui.slot1Collider = DropTarget("BetSlot1", root, SlotX[0], -1.5f);
-		gui.slot2Collider = DropTarget("BetSlot2", root, SlotX[1], -1.5f);
-		gui.slot3Collider = DropTarget("BetSlot3", root, SlotX[2], -1.5f);
+		// Drop targets (slots, tip box) and the slots' clear buttons
+		gui.tipCollider = DropTarget("TipCollider", root);
+		gui.slot1Collider = DropTarget("BetSlot1", root);
+		gui.slot2Collider = DropTarget("BetSlot2", root);
+		gui.slot3Collider = DropTarget("BetSlot3", root);
 		gui.ClearSlot1 = Button("ClearSlot1", root, gui, "ClearSlot1Pressed", text: "X");
 		gui.ClearSlot2 = Button("ClearSlot2", root, gui, "ClearSlot2Pressed", text: "X");
 		gui.ClearSlot3 = Button("ClearSlot3", root, gui, "ClearSlot3Pressed", text: "X");
-		gui.Bet_Slot1_Transform = global::Build.Obj("BetLabelSlot1", root, SlotX[0], -2.5f, 0f).transform;
-		gui.Bet_Slot2_Transform = global::Build.Obj("BetLabelSlot2", root, SlotX[1], -2.5f, 0f).transform;
-		gui.Bet_Slot3_Transform = global::Build.Obj("BetLabelSlot3", root, SlotX[2], -2.5f, 0f).transform;
 
 		gui.sameBetButton = Button("SameBetButton", root, gui, "SameBetButtonPressed", text: "=");
 		gui.newBetButton = Button("NewBetButton", root, gui, "NewBetButtonPressed", text: "+");
 		gui.dealButton = Button("DealButton", root, gui, "DealButtonPressed", "DEAL");
 
 		// Initial deal display
-		gui.dealerLittleVisibleCardPlaceHolder = global::Build.Obj("DealerLittleVisibleCard", root, -0.3f, 3f, 0f).transform;
-		gui.dealerLittleHoleCardPlaceHolder = global::Build.Obj("DealerLittleHoleCard", root, 0.3f, 3f, 0f).transform;
-		gui.eventailsForDisplayInitialDeal1Hand = GuiEventails("InitialDeal1Hand", root, 1, 0f);
-		gui.eventailsForDisplayInitialDeal2Hand = GuiEventails("InitialDeal2Hand", root, 2, 0f);
-		gui.eventailsForDisplayInitialDeal3Hand = GuiEventails("InitialDeal3Hand", root, 3, 0f);
+		gui.eventailsForDisplayInitialDeal1Hand = Layouts("InitialDeal1Hand", root, 1);
+		gui.eventailsForDisplayInitialDeal2Hand = Layouts("InitialDeal2Hand", root, 2);
+		gui.eventailsForDisplayInitialDeal3Hand = Layouts("InitialDeal3Hand", root, 3);
 		gui.DisplayAtEndInitialDealHasBeenSeenButton = Button("CardsSeenButton", root, gui, "CardsOfInitialDealHasBeenSeenButtonPressed", "CONTINUE");
 
 		// Insurance
-		gui.insuranceLabel = global::Build.Obj("InsuranceLabel", root, 0f, 1f, 0f).AddComponent<PackedSprite>();
+		gui.insuranceLabel = global::Build.Obj("InsuranceLabel", root).AddComponent<PackedSprite>();
 		global::Build.Text("Text", gui.insuranceLabel.gameObject, "Insurance?");
 		gui.yesInsuranceButton = Button("YesInsuranceButton", root, gui, "YesInsuranceButtonPressed", "YES");
 		gui.noInsuranceButton = Button("NoInsuranceButton", root, gui, "NoInsuranceButtonPressed", "NO");
 
 		// Hand being played, player's actions
-		gui.mainEventail = GuiEventail("MainEventail", root, 0f, 0f);
-		gui.previousEventail = GuiEventail("PreviousEventail", root, -6f, 0f);
-		gui.nextEventail = GuiEventail("NextEventail", root, 6f, 0f);
-		actions = global::Build.Obj("ActionButtons", root, 6f, -2f, 0f);
+		actions = global::Build.Obj("ActionButtons", root);
 		gui.hitButton = Button("HitButton", actions, gui, "HitButtonPressed", "HIT");
 		gui.standButton = Button("StandButton", actions, gui, "StandButtonPressed", "STAND");
 		gui.doubleButton = Button("DoubleButton", actions, gui, "DoubleButtonPressed", "DOUBLE");
@@ -312,15 +274,13 @@ public static class SceneMain
 
 		// End of the round
 		gui.okButton = Button("OkButton", root, gui, "OkEndScreenButtonPressed", "OK");
-		gui.eventailsForResult1Hand = GuiEventails("Result1Hand", root, 1, -1f);
-		gui.eventailsForResult2Hand = GuiEventails("Result2Hand", root, 2, -1f);
-		gui.eventailsForResult3Hand = GuiEventails("Result3Hand", root, 3, -1f);
-		gui.eventailsForResult4OrMoreHandRow1 = GuiEventails("Result4OrMoreRow1", root, 3, 0f);
-		gui.eventailsForResult4OrMoreHandRow2 = GuiEventails("Result4OrMoreRow2", root, 3, -2f);
-		gui.transformForGlobalWinCartoucheAtEnd = global::Build.Obj("GlobalResult", root, 0f, 1.5f, 0f).transform;
-		gui.eventailResultDealer = GuiEventail("DealerResultEventail", root, 0f, 3f);
+		gui.eventailsForResult1Hand = Layouts("Result1Hand", root, 1);
+		gui.eventailsForResult2Hand = Layouts("Result2Hand", root, 2);
+		gui.eventailsForResult3Hand = Layouts("Result3Hand", root, 3);
+		gui.eventailsForResult4OrMoreHandRow1 = Layouts("Result4OrMoreRow1", root, 3);
+		gui.eventailsForResult4OrMoreHandRow2 = Layouts("Result4OrMoreRow2", root, 3);
 
-		global::Build.FillNulls(gui);
+		global::Build.FillNulls(gui);  // the single card layouts, the bet label and card places
 		return gui;
 	}
 
@@ -338,44 +298,29 @@ public static class SceneMain
 		return button;
 	}
 
-	static GameObject DropTarget(string name, GameObject parent, float x, float y)
+	static GameObject DropTarget(string name, GameObject parent)
 	{
-		GameObject target = global::Build.Obj(name, parent, x, y, 1f);
+		GameObject target = global::Build.Obj(name, parent);
 		target.AddComponent<BoxCollider>();
 		return target;
 	}
 
-	static Eventail TableEventail(string name, GameObject parent, float x, float z)
-	{
-		Eventail e = global::Build.Obj(name, parent, x, 0.01f, z).AddComponent<Eventail>();
-		e.nCards = 2;
-		e.angleEventail = 20f;
-		e.maxAngleBetweenTwoCards = 8f;
-		e.radiusEventail = 2f;
-		e.cardZOffset = 0.01f;
-		return e;
-	}
-
-	static Eventail GuiEventail(string name, GameObject parent, float x, float y)
-	{
-		Eventail e = global::Build.Obj(name, parent, x, y, 0f).AddComponent<Eventail>();
-		e.nCards = 2;
-		e.angleEventail = 40f;
-		e.maxAngleBetweenTwoCards = 12f;
-		e.radiusEventail = 3f;
-		e.cardZOffset = 0.01f;
-		return e;
-	}
-
 	/// <summary>
-	/// count layouts side by side, at height y.
+	/// count card layouts (blank) for the hands shown side by side.
 	/// </summary>
-	static List<Eventail> GuiEventails(string name, GameObject parent, int count, float y)
+	static List<Eventail> Layouts(string name, GameObject parent, int count)
 	{
 		List<Eventail> list = new List<Eventail>();
 		for (int i = 0; i < count; i++)
-			list.Add(GuiEventail(name + "_" + (i + 1), parent, (i - (count - 1) / 2f) * 4f, y));
+			list.Add(global::Build.Add<Eventail>(global::Build.Obj(name + "_" + (i + 1), parent)));
 		return list;
+	}
+
+	static GameObject ChipModel(int index)
+	{
+		if (!chipModels[index])
+			chipModels[index] = Engine.NewPrefab("Chip" + (index + 1) + "_3D");
+		return chipModels[index];
 	}
 
 	static AnimationClip Clip(string name, float length)

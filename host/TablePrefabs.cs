@@ -27,7 +27,8 @@ public static class TablePrefabs
 		GameObject root = Engine.NewPrefab("CARD_3D");
 		Card card = root.AddComponent<Card>();
 		card.cardMeshRenderer = root.AddComponent<MeshRenderer>();
-		Build.FillNulls(card);  // the two card sheets
+		card.cardMaterial1 = Build.NewAsset<Material>("CardsSheet1");
+		card.cardMaterial2 = Build.NewAsset<Material>("CardsSheet2");
 		return root;
 	}
 

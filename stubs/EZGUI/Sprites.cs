@@ -30,7 +30,7 @@ public class SpriteText : MonoBehaviour
 	// Widest a line may be (0 = no limit); kept for the layout code, text is not wrapped.
 	public float maxWidth;
 
-	private string text = "";
+	[SerializeField] private string text = "";
 
 	// What the label says (what the host's `show` prints).
 	public string Text
