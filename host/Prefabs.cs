@@ -148,7 +148,7 @@ public static class Prefabs
 	{
 		GameObject root = Engine.NewPrefab("GameCenterButton");
 		root.AddComponent(typeof(UIButton));
-		Build.Text("Text", root);
+		Build.Text("Text", root, "Game Center");
 		return root;
 	}
 

@@ -3,7 +3,7 @@ using UnityEngine;
 
 /// <summary>
 /// Scene 0, the splash ("Intersticiel"): the persistent managers with their Inspector values, and
-/// the splash ad. AdManager.Start moves on to the menu.
+/// the splash ad, and the two development scripts. AdManager.Start moves on to the menu.
 /// </summary>
 public static class SceneSplash
 {
@@ -79,6 +79,12 @@ public static class SceneSplash
 	const string PushTokenFormat = "?dplatform={0}&dapp={1}&dversion={2}&platform={3}&app={4}&version={5}&lang={6}&udid={7}&udid_old={8}&token={9}&sign={10}";
 	const string GarlezoDisplayName = "Garlezo";
 	const bool TapjoyAllowed = true;
+
+	// The two development scripts: TestEvantail fans five blank cards over 60 degrees
+	const int FanCards = 5;
+	const float FanAngle = 60f;
+	const float FanRadius = 2f;
+	const float FanCardZOffset = 0.01f;
 
 	// ---- Build ---------------------------------------------------------------------------------
 	public static void Build()
@@ -213,6 +219,17 @@ public static class SceneSplash
 
 		Manager<TapjoyCustomManager>("TapjoyCustomManager").allowed = TapjoyAllowed;
 
+		// The two development scripts, each on an object of its own as a developer drops them in a scene
+		global::Build.Obj("TestDivers").AddComponent(typeof(TestDivers));
+		TestEvantail fan = (TestEvantail)global::Build.Obj("TestEvantail").AddComponent(typeof(TestEvantail));
+		GameObject card = Engine.NewPrefab("DevCard");
+		global::Build.Text("Text", card, "card");
+		fan.cardGOPrefab = card;
+		fan.nCards = FanCards;
+		fan.angleEventail = FanAngle;
+		fan.radiusEventail = FanRadius;
+		fan.cardZOffset = FanCardZOffset;
+
 		// The remaining references (blank clips, textures, ...) of every manager
 		foreach (MonoBehaviour m in built) {
 			global::Build.FillNulls(m);
@@ -245,6 +262,7 @@ public static class SceneSplash
 		SoundsManager.SOUNDSOURCE source = new SoundsManager.SOUNDSOURCE();
 		source.name = name;
 		source.audioSource = (AudioSource)global::Build.Obj(name, sounds.gameObject).AddComponent(typeof(AudioSource));
+		source.audioSource.loop = name == "AMBIENT_SOUND";  // the ambient sound loops until stopped
 		source.behavior = behavior;
 		source.specificPlaySoundSourceCoroutine = string.Empty;
 		sounds.listSndSources.Add(source);

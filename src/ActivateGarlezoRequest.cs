@@ -47,7 +47,9 @@ public class ActivateGarlezoRequest : MonoBehaviour
 			if (needActivation == 1) {
 				// DontRequireReceiver means nothing fails if no parent handles ActivateGarlezo.
 				SendMessageUpwards ("ActivateGarlezo", activationNode.ChildNodes [1].InnerText, SendMessageOptions.DontRequireReceiver);
-			} 			
+			} else {
+				GarlezoManager.manager.canDisplayMenuButton = true;
+			}
 		}
 	}
 	

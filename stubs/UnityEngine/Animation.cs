@@ -60,7 +60,7 @@ namespace UnityEngine
 		// Stops the others; a clip already playing goes on from where it is.
 		public bool Play(string animation)
 		{
-			AnimationState target = this[animation];
+			AnimationState target = Find(animation);
 			if (target == null) return false;
 			foreach (AnimationState s in States())
 				if (s != target) Halt(s);
@@ -71,11 +71,18 @@ namespace UnityEngine
 		// The others keep playing (and sending their events) for fadeLength seconds, then stop.
 		public void CrossFade(string animation, float fadeLength = 0.3f)
 		{
-			AnimationState target = this[animation];
+			AnimationState target = Find(animation);
 			if (target == null) return;
 			foreach (AnimationState s in States())
 				if (s != target && s.playing) s.stopAt = Math.Min(s.stopAt, Engine.now + fadeLength);
 			Start(target);
+		}
+
+		AnimationState Find(string animation)
+		{
+			AnimationState s = this[animation];
+			if (s == null) Debug.LogError("The animation state " + animation + " could not be played because it couldn't be found!");
+			return s;
 		}
 
 		public void Stop() { foreach (AnimationState s in States()) Halt(s); }

@@ -29,14 +29,14 @@ namespace UnityEngine
 		public Vector2 mainTextureOffset { get { return GetTextureOffset("_MainTex"); } set { SetTextureOffset("_MainTex", value); } }
 		public Vector2 mainTextureScale { get { return GetTextureScale("_MainTex"); } set { SetTextureScale("_MainTex", value); } }
 
-		public Color GetColor(string propertyName) { Color c; return colors.TryGetValue(propertyName, out c) ? c : Color.white; }
+		Color GetColor(string propertyName) { Color c; return colors.TryGetValue(propertyName, out c) ? c : Color.white; }
 		public void SetColor(string propertyName, Color c) { colors[propertyName] = c; }
-		public Texture GetTexture(string propertyName) { Texture t; return textures.TryGetValue(propertyName, out t) ? t : null; }
+		Texture GetTexture(string propertyName) { Texture t; return textures.TryGetValue(propertyName, out t) ? t : null; }
 		public void SetTexture(string propertyName, Texture t) { textures[propertyName] = t; }
-		public Vector2 GetTextureOffset(string propertyName) { Vector2 v; return offsets.TryGetValue(propertyName, out v) ? v : Vector2.zero; }
+		Vector2 GetTextureOffset(string propertyName) { Vector2 v; return offsets.TryGetValue(propertyName, out v) ? v : Vector2.zero; }
 		public void SetTextureOffset(string propertyName, Vector2 offset) { offsets[propertyName] = offset; }
-		public Vector2 GetTextureScale(string propertyName) { Vector2 v; return scales.TryGetValue(propertyName, out v) ? v : Vector2.one; }
-		public void SetTextureScale(string propertyName, Vector2 scale) { scales[propertyName] = scale; }
+		Vector2 GetTextureScale(string propertyName) { Vector2 v; return scales.TryGetValue(propertyName, out v) ? v : Vector2.one; }
+		void SetTextureScale(string propertyName, Vector2 scale) { scales[propertyName] = scale; }
 	}
 
 	public class Texture : Object
@@ -73,7 +73,6 @@ namespace UnityEngine
 		internal byte[] data;
 		internal TextAsset(byte[] data) { this.data = data; }
 		public string text { get { return Net.Decode(data); } }
-		public byte[] bytes { get { return data; } }
 	}
 
 	public class Mesh : Object
@@ -88,7 +87,6 @@ namespace UnityEngine
 	{
 		Mesh shared;
 		[NonSerialized] bool owned;
-		public Mesh sharedMesh { get { return shared; } set { shared = value; owned = false; } }
 		// Gives this filter its own copy of the mesh, as Unity does.
 		public Mesh mesh
 		{
@@ -110,7 +108,6 @@ namespace UnityEngine
 
 		public bool enabled { get { return enabledFlag; } set { enabledFlag = value; } }
 		public Material sharedMaterial { get { return shared.Length > 0 ? shared[0] : null; } set { SetFirst(value); owned = false; } }
-		public Material[] sharedMaterials { get { return (Material[])shared.Clone(); } set { shared = (Material[])value.Clone(); owned = false; } }
 
 		// The first access gives this renderer its own copies of its materials, as Unity does.
 		public Material material { get { Own(); return sharedMaterial; } set { SetFirst(value); owned = true; } }

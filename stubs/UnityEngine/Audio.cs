@@ -12,9 +12,7 @@ namespace UnityEngine
 	public class AudioSource : Behaviour, ITicker
 	{
 		public AudioClip clip;
-		public float volume = 1;
 		public bool loop;
-		public bool mute;
 		[NonSerialized] bool playing;
 		[NonSerialized] float playedTime;
 

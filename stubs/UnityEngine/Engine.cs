@@ -33,7 +33,7 @@ namespace UnityEngine
 		static readonly List<KeyValuePair<Object, double>> pendingDestroy = new List<KeyValuePair<Object, double>>();
 		static readonly Dictionary<int, KeyValuePair<string, Action>> scenes = new Dictionary<int, KeyValuePair<string, Action>>();
 		static int pendingLevel = -1;
-		static bool building, inFrame;
+		static bool building, inFrame, loading;
 		internal static double now;
 		internal static int frames;
 		internal const double Epsilon = 1e-5;
@@ -79,7 +79,10 @@ namespace UnityEngine
 		public static void Quit()
 		{
 			foreach (MonoBehaviour mb in behaviours.ToArray())
-				if (!mb.destroyed) Messages.Call(mb, mb.info.OnApplicationQuit);
+				if (!mb.destroyed && !mb.gameObject.InPrefab) Messages.Call(mb, mb.info.OnApplicationQuit);
+			// Then the player tears the objects down, as Unity does on quit: OnDisable, OnDestroy.
+			foreach (GameObject go in objects.ToArray())
+				if (!go.destroyed && !go.InPrefab && go.transform.parentTransform == null) DestroyNow(go);
 		}
 
 		// Live objects, inactive ones included, prefabs excluded.
@@ -273,7 +276,7 @@ namespace UnityEngine
 
 		internal static void RequestLevel(int index)
 		{
-			if (inFrame) pendingLevel = index;
+			if (inFrame || loading) pendingLevel = index;
 			else LoadLevelNow(index);
 		}
 
@@ -301,12 +304,16 @@ namespace UnityEngine
 			}
 			Application.loadedLevel = index;
 			Application.loadedLevelName = scene.Key;
-			building = true;
+			loading = building = true;
 			try { scene.Value(); }
 			catch (Exception e) { Messages.LogException(e); }
 			finally { building = false; }
-			foreach (GameObject go in objects.ToArray())
-				if (!go.destroyed && go.transform.parentTransform == null) Refresh(go);
+			try
+			{
+				foreach (GameObject go in objects.ToArray())
+					if (!go.destroyed && go.transform.parentTransform == null) Refresh(go);
+			}
+			finally { loading = false; }
 		}
 
 		static void KeepMarkedChildren(Transform t)

@@ -32,10 +32,8 @@ namespace UnityEngine
 			Record("DrawTexture", position, image == null ? "null" : image.name != "" ? image.name : "texture");
 		}
 
-		public static void Label(Rect position, string text) { Record("Label", position, text); }
 		public static void Label(Rect position, GUIContent content) { Record("Label", position, content.text); }
 
-		public static bool Button(Rect position, string text) { return Button(position, new GUIContent(text), GUIStyle.none); }
 		public static bool Button(Rect position, GUIContent content) { return Button(position, content, GUIStyle.none); }
 		// True in the frame in which the host's click falls inside the rect.
 		public static bool Button(Rect position, GUIContent content, GUIStyle style)
@@ -44,7 +42,6 @@ namespace UnityEngine
 			return click.HasValue && r.Contains(click.Value);
 		}
 
-		public static void Box(Rect position, string text) { Record("Box", position, text); }
 
 		internal static Rect Record(string kind, Rect position, string text)
 		{

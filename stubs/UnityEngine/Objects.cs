@@ -70,14 +70,9 @@ namespace UnityEngine
 		}
 
 		public Transform transform { get { return transformComponent; } }
-		public GameObject gameObject { get { return this; } }
 		public Renderer renderer { get { return GetComponent<Renderer>(); } }
-		public Animation animation { get { return GetComponent<Animation>(); } }
-		public AudioSource audio { get { return GetComponent<AudioSource>(); } }
 		public Camera camera { get { return GetComponent<Camera>(); } }
-		public Collider collider { get { return GetComponent<Collider>(); } }
 
-		public bool activeSelf { get { return activeSelfFlag; } }
 		// False under a prefab root too (as for Unity's prefab assets), so prefabs never run.
 		public bool activeInHierarchy
 		{
@@ -109,8 +104,6 @@ namespace UnityEngine
 				return true;
 			}
 		}
-		// Unity 4's `active` reads like activeInHierarchy and writes like SetActive.
-		public bool active { get { return activeInHierarchy; } set { SetActive(value); } }
 
 		public void SetActive(bool value)
 		{
@@ -188,7 +181,6 @@ namespace UnityEngine
 		}
 
 		// By reflection, public or private, with no argument or one; not sent to inactive objects.
-		public void SendMessage(string methodName, SendMessageOptions options) { SendMessage(methodName, null, options); }
 		public void SendMessage(string methodName, object value = null, SendMessageOptions options = SendMessageOptions.RequireReceiver)
 		{
 			if (!Messages.Send(this, methodName, value) && options == SendMessageOptions.RequireReceiver)
@@ -224,21 +216,12 @@ namespace UnityEngine
 		public GameObject gameObject { get { return gameObjectField; } internal set { gameObjectField = value; } }
 		public Transform transform { get { return gameObjectField.transform; } }
 		public override string name { get { return gameObjectField.name; } set { gameObjectField.name = value; } }
-		public string tag { get { return gameObjectField.tag; } set { gameObjectField.tag = value; } }
 		public Renderer renderer { get { return gameObjectField.renderer; } }
-		public Animation animation { get { return gameObjectField.animation; } }
-		public AudioSource audio { get { return gameObjectField.audio; } }
-		public Camera camera { get { return gameObjectField.camera; } }
-		public Collider collider { get { return gameObjectField.collider; } }
 
-		public Component GetComponent(Type type) { return gameObjectField.GetComponent(type); }
 		public T GetComponent<T>() where T : Component { return gameObjectField.GetComponent<T>(); }
-		public T[] GetComponents<T>() where T : Component { return gameObjectField.GetComponents<T>(); }
-		public Component GetComponentInChildren(Type type) { return gameObjectField.GetComponentInChildren(type); }
 		public T GetComponentInChildren<T>() where T : Component { return gameObjectField.GetComponentInChildren<T>(); }
 		public T[] GetComponentsInChildren<T>(bool includeInactive = false) where T : Component { return gameObjectField.GetComponentsInChildren<T>(includeInactive); }
 
-		public void SendMessage(string methodName, SendMessageOptions options) { gameObjectField.SendMessage(methodName, null, options); }
 		public void SendMessage(string methodName, object value = null, SendMessageOptions options = SendMessageOptions.RequireReceiver) { gameObjectField.SendMessage(methodName, value, options); }
 		public void SendMessageUpwards(string methodName, object value = null, SendMessageOptions options = SendMessageOptions.RequireReceiver) { gameObjectField.SendMessageUpwards(methodName, value, options); }
 	}

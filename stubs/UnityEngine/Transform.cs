@@ -32,10 +32,8 @@ namespace UnityEngine
 			set { localRot = parentTransform == null ? value : Quaternion.Inverse(parentTransform.rotation) * value; }
 		}
 		public Vector3 eulerAngles { get { return rotation.eulerAngles; } set { rotation = Quaternion.Euler(value); } }
-		public Vector3 lossyScale { get { return parentTransform == null ? localScl : Vector3.Scale(parentTransform.lossyScale, localScl); } }
+		Vector3 lossyScale { get { return parentTransform == null ? localScl : Vector3.Scale(parentTransform.lossyScale, localScl); } }
 		public Vector3 forward { get { return rotation * Vector3.forward; } }
-		public Vector3 up { get { return rotation * Vector3.up; } }
-		public Vector3 right { get { return rotation * Vector3.right; } }
 
 		// A point of this transform's space in world space, and back.
 		internal Vector3 ToWorld(Vector3 p)
@@ -111,7 +109,6 @@ namespace UnityEngine
 		{
 			position += relativeTo == Space.World ? translation : rotation * translation;
 		}
-		public void Translate(float x, float y, float z, Space relativeTo = Space.Self) { Translate(new Vector3(x, y, z), relativeTo); }
 
 		// Unity's old RotateAroundLocal: the angle is in radians.
 		public void RotateAroundLocal(Vector3 axis, float angle)
