@@ -295,7 +295,8 @@ public class MenuTests
 	{
 		Game game = new Game();
 		game.ToTable();
-		game.Do("drag Chip4 BetSlot1", "wait 1", "tap DealButton", "wait 15", "tap StandButton", "wait 15");
+		Game.Stack(Card.CARDVALUE.dix, Card.CARDVALUE.neuf, Card.CARDVALUE.dix, Card.CARDVALUE.huit);
+		game.Do("drag Chip4 BetSlot1", "tap DealButton", "wait 15", "tap StandButton", "wait 20");
 		string udid = AppSettings.manager.UDID;
 		game.Dispose();
 		Assert.Equal(new[] { "onStartSession FLURRY_ANDROID", "setUserID " + udid }, FlurryAndroid.Events.Take(2));
@@ -304,7 +305,7 @@ public class MenuTests
 		Assert.Contains("logEvent MAIN_MENU_PLAY_CLICKED", FlurryAndroid.Events);
 		Assert.Contains("logEvent HAND timed", FlurryAndroid.Events);
 		Assert.Contains("endTimedEvent HAND", FlurryAndroid.Events);
-		Assert.Contains(FlurryAndroid.Events, e => e.StartsWith("logEvent HAND_GAIN {GAIN=") && e.Contains("BETS=100;0;0"));
+		Assert.Contains(FlurryAndroid.Events, e => e.StartsWith("logEvent HAND_GAIN {GAIN=100, HANDS_PLAYED=1, STACK_AFTER=1110,"));
 	}
 
 	[Fact]

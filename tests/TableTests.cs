@@ -104,7 +104,7 @@ public class TableTests
 
 			Assert.Equal(985f, CreditsManager.manager.credits);
 			Assert.Equal(25, PlayerPrefs.GetInt("CREDITS_DEALER_TIPS"));
-			Assert.True(GameObject.Find("Dealer").animation.IsPlaying("TIP_TO_DEALER"));
+			Assert.True(GameObject.Find("Dealer").GetComponent<Animation>().IsPlaying("TIP_TO_DEALER"));
 		}
 	}
 
