@@ -58,7 +58,7 @@ public class StandInServer
 	public void Stop()
 	{
 		listener.Close();
-		thread.Join();
+		thread.Join(1000);
 	}
 
 	private static int FreePort()
