@@ -37,6 +37,7 @@ public class GarlezoManager : MonoBehaviour {
 
 	public static void DisplayGarlezoNotice(string text) {
 		GameObject popup = Instantiate(PrefabsManager.manager.GetPrefab("GARLEZO_POPUP")) as GameObject;
+		DontDestroyOnLoad(popup);
 		GarlezoGameOverPopup garlezoPopup = popup.GetComponent<GarlezoGameOverPopup>();
 		garlezoPopup.text = text;
 		garlezoPopup.urlGarlezo = manager.urlGarlezo;

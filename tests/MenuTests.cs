@@ -259,9 +259,12 @@ public class MenuTests
 		game.Do("wait 0.1");
 		Assert.Equal("Try our partner!", Label("GARLEZO_POPUP/Label"));
 		Assert.Equal("Garlezo", Label("GarlezoButton/Text"));
-		game.Do("tap GarlezoButton", "tap GarlezoReplayButton", "wait 0.1");
+		game.Do("tap GarlezoButton", "wait 6");
 		Assert.Equal(new[] { Url("/partner") }, Application.OpenedURLs);
+		Assert.Equal("Try our partner!", Label("GARLEZO_POPUP/Label"));
+		game.Do("tap GarlezoMenuButton", "wait 0.1");
 		Assert.Null(GameHost.Find("GARLEZO_POPUP"));
+		Assert.Equal("Menu", Application.loadedLevelName);
 	}
 
 	[Fact]
