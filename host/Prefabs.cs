@@ -88,7 +88,7 @@ public static class Prefabs
 		Build.LabelOf(Build.Button("LeftButton", root, panel, "LeftButtonHasBeenHit")).Text = "<";
 		Build.LabelOf(Build.Button("RightButton", root, panel, "RightButtonHasBeenHit")).Text = ">";
 		Label(Build.Button("HelpBackButton", root, panel, "BackButtonHasBeenHit"), "BACK");
-		panel.firstTimeLabelGO = Build.Text("FirstTimeLabel", root, "First time? Read about the game:").gameObject;
+		panel.firstTimeLabelGO = Build.LangText(Build.Text("FirstTimeLabel", root), "FIRST_TIME").gameObject;
 		panel.firstTimeButtonGO = Label(Build.Button("LearnAboutBlackJackButton", root, panel, "LearnAboutBlackJack"), "LEARN_ABOUT_BLACKJACK").gameObject;
 		panel.helpGOPrefabs = new GameObject[HelpPages];
 		for (int i = 0; i < HelpPages; i++) {

@@ -211,7 +211,7 @@ public static class SceneMain
 
 		// Bank, skip, menu
 		gui.chipsTotalLabel = global::Build.Text("BankLabel", root);
-		gui.chipsTotalButton = Button("BankButton", root, gui, "BankButtonPressed", text: "Bank");
+		gui.chipsTotalButton = Button("BankButton", root, gui, "BankButtonPressed", "BANK");
 		gui.bankRefletAnimationButton = Button("BankReflectButton", root, null, null);
 		gui.bankRefletAnimationButton.animations = new UVAnimation[] { new UVAnimation { name = "Reflect", frameCount = 15, framerate = 15f } };
 		gui.skipButton = Button("SkipButton", root, gui, "SkipButtonPressed", "SKIP");
@@ -259,7 +259,7 @@ public static class SceneMain
 
 		// Insurance
 		gui.insuranceLabel = global::Build.Obj("InsuranceLabel", root).AddComponent<PackedSprite>();
-		global::Build.Text("Text", gui.insuranceLabel.gameObject, "Insurance?");
+		global::Build.LangText(global::Build.Text("Text", gui.insuranceLabel.gameObject), "INSURANCE");
 		gui.yesInsuranceButton = Button("YesInsuranceButton", root, gui, "YesInsuranceButtonPressed", "YES");
 		gui.noInsuranceButton = Button("NoInsuranceButton", root, gui, "NoInsuranceButtonPressed", "NO");
 
