@@ -16,7 +16,7 @@ public static class SceneSplash
 	const string AppDisplayName = "Blackjack";
 	const string AppVersion = "1.0";
 	const string HmacMd5Key = "BLACKJACK_KEY";
-	// {0} UDID ({1}, the old UDID, is also given, but AppSettings logs this format with {0} alone)
+	// {0} UDID ({1}, the old UDID, is also given)
 	const string CommonParametersFormat = "?udid={0}";
 	// {0} platform, {1} app, {2} version, {3} language, {4} UDID, {5} old UDID, {6} signature
 	const string MoreGamesParametersFormat = "?platform={0}&app={1}&version={2}&lang={3}&udid={4}&udid_old={5}&sign={6}";

@@ -70,7 +70,12 @@ public class ActivateGarlezoRequest : MonoBehaviour
 		
 				Debug.Log (wwwMain.text);
 		
-				AnalyzeFile (wwwMain.text);
+				try {
+					AnalyzeFile (wwwMain.text);
+				} catch (XmlException) {
+					// A reply that is not well-formed XML shows the menu button too.
+					GarlezoManager.manager.canDisplayMenuButton = true;
+				}
 		
 			} else {
 		

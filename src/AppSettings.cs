@@ -65,7 +65,7 @@ public class AppSettings : MonoBehaviour {
 	public string commonParametersString {
 		get {
 			Debug.Log("commonParametersFormatString = " + commonParametersFormatString);
-			Debug.Log("commonParametersString = " + string.Format(commonParametersFormatString, this.UDID));
+			Debug.Log("commonParametersString = " + string.Format(commonParametersFormatString, this.UDID, this.UDID_old));
 			return string.Format(commonParametersFormatString, this.UDID, this.UDID_old);
 		}
 	}

@@ -142,20 +142,20 @@ public class BetDisplay : MonoBehaviour
 		// at x = 0.
 		center_Label.Text = " - ";
 		
+		// Reset first so a shrink from an earlier, longer value does not persist, and each width is
+		// measured at the original size.
+		left_Label.SetCharacterSize(originalCharacterSize);
+		right_Label.SetCharacterSize(originalCharacterSize);
+		
 		float circleWidth = jeton_Left_PackedSprite.width;
 		float circleHalfWidth = circleWidth / 2;
 		float leftLabelWidth = left_Label.GetWidth(left_Label.Text);
 		float centralLabelWidth = center_Label.GetWidth(center_Label.Text);
 		float rightLabelWidth = right_Label.GetWidth(right_Label.Text);
-		// The character size is reset only after this, so each width is measured at the size set
-		// by the previous call.
 		float leftPartWidth = paddingLeft + circleWidth + marginBetweenChipAndValue + leftLabelWidth + (centralLabelWidth / 2);
 		float rightPartWidth = paddingRight + circleWidth + marginBetweenChipAndValue + rightLabelWidth + (centralLabelWidth / 2);
 		float backgroundWidth = leftPartWidth + rightPartWidth;
 		
-		// Reset first so a shrink from an earlier, longer value does not persist.
-		left_Label.SetCharacterSize(originalCharacterSize);
-		right_Label.SetCharacterSize(originalCharacterSize);
 		// Shrinks the label text by the overflow ratio. For example, a part 4 wide with a max of 3
 		// gives 0.75 times the original size. The chip position still uses the width before the
 		// shrink.
@@ -175,7 +175,8 @@ public class BetDisplay : MonoBehaviour
 		jeton_Right_PackedSprite_transform.localPosition = LocalPositionWithX(jeton_Right_PackedSprite_transform, rightPartWidth - paddingRight - circleHalfWidth);
 		
 		SetBackgroundForWidth(backgroundWidth);
-		GetBackgroundTransformForWidth(backgroundWidth).localPosition = Vector3.zero;
+		// The content spans -leftPartWidth to rightPartWidth, so the background is centred between.
+		GetBackgroundTransformForWidth(backgroundWidth).localPosition = new Vector3((rightPartWidth - leftPartWidth) / 2, 0, 0);
 	}
 	
 	// Hide

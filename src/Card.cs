@@ -284,7 +284,9 @@ public class Card : MonoBehaviour
 			newMaterial.mainTextureOffset = new Vector2(((int) logCard.value - 6f)/7f, yPos);
 		}
 		
-		// A new material instance per card keeps the texture offsets separate between cards.
+		// A new material instance per card keeps the texture offsets separate between cards; the
+		// one it replaces is destroyed.
+		Destroy(cardMeshRenderer.material);
 		cardMeshRenderer.material = newMaterial;
 	}
 	

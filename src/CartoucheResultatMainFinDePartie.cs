@@ -159,8 +159,8 @@ public class CartoucheResultatMainFinDePartie : MonoBehaviour {
 	
 	//---------------------------------------------------------------------------
 	private void EnabledBackGround(BackgroundState backgroundStateAsked){
-		// Each call enables one background without disabling the others; only Hide turns them all
-		// off.
+		// A chosen colour turns the other backgrounds off first.
+		if (backgroundStateAsked != BackgroundState.NONE) DisabledBackground();
 		switch (backgroundStateAsked) {
 		case BackgroundState.WIN:
 			EnabledPackedSprite(backgroundWin);

@@ -9,7 +9,7 @@ public class FlagsManager : MonoBehaviour {
 		  	DontDestroyOnLoad(gameObject);
 		}
 		else {
-			Destroy(manager.gameObject);
+			Destroy(gameObject);
 		}
 	}
 	

@@ -103,7 +103,7 @@ public class GameParameters : MonoBehaviour {
 			XmlNode nodeGainSlotGame1 = root["GAINSLOTGAME1"];
 			XmlNode nodeGainSlotGame2 = root["GAINSLOTGAME2"];
 			XmlNode nodeDailyCredits = root["DAILY_CREDITS"];
-			XmlNode nodeCredits = xmlDoc.FirstChild["CREDITS"];
+			XmlNode nodeCredits = xmlDoc.DocumentElement["CREDITS"];
 			if(nodeAlertTitle != null && !string.IsNullOrEmpty(nodeAlertTitle.InnerText) && 
 			   nodeAlertMsg != null && !string.IsNullOrEmpty(nodeAlertMsg.InnerText)) {
 				EtceteraAndroid.showAlert(nodeAlertTitle.InnerText, nodeAlertMsg.InnerText, "OK");		

@@ -164,7 +164,7 @@ public class HostessManager : MonoBehaviour {
 
 			// The last technical event ends early by its fade-out time, so the next clip can
 			// crossfade while it finishes. A zero speed is treated as 1 to avoid dividing by zero.
-			if (step != STEP.technicalEventResponse || technicalEvents.Count > 0)
+			if (newStep != STEP.technicalEventResponse || technicalEvents.Count > 0)
 				Invoke("ResponseHasEnded", tMedia.animClip.length / (mediaResponse.speed != 0 ? mediaResponse.speed : 1));
 			else
 				Invoke("ResponseHasEnded", Mathf.Max(0, (tMedia.animClip.length-technicalEventFadeOutTime) / (mediaResponse.speed != 0 ? mediaResponse.speed : 1)));

@@ -25,7 +25,7 @@ public class PrefabsManager : MonoBehaviour
 		}
 		else
 		{
-			Destroy(manager.gameObject);
+			Destroy(gameObject);
 		}
 	}
 

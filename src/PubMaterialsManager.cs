@@ -38,12 +38,14 @@ public class PubMaterialsManager : MonoBehaviour {
 		return pubMat;
 	}
 	void Awake () {
-		// Only the first instance becomes the shared manager, but every instance persists across
-		// scenes.
+		// Only the first instance becomes the shared manager and persists across scenes; a later
+		// copy destroys itself.
 		if(!manager) {
 			manager = this;
+			DontDestroyOnLoad(gameObject);
+		} else {
+			Destroy(gameObject);
 		}
-		DontDestroyOnLoad(gameObject);
 		foreach(PUBMATERIAL pubMat in pubMaterials) {
 			// Material names must be unique; Dictionary.Add throws on a duplicate.
 			dicoPubMaterials.Add(pubMat.name, pubMat);

@@ -44,9 +44,8 @@ public class StoreKitANDROIDCustomManager : MonoBehaviour
 			manager = this;
 			DontDestroyOnLoad(this.gameObject);
 		} else {
-			// Destroys the existing manager component rather than this duplicate, leaving the new
-			// object alive.
-			Destroy (manager);
+			// A later copy destroys itself; the existing manager stays.
+			Destroy (gameObject);
 		}
 	
 	}

@@ -34,8 +34,8 @@ public class StoreKitIPHONECustomManager : MonoBehaviour
 			manager = this;
 			DontDestroyOnLoad(this.gameObject);
 		} else {
-			// Destroys the existing manager component rather than the new duplicate.
-			Destroy (manager);
+			// A later copy destroys itself; the existing manager stays.
+			Destroy (gameObject);
 		}
 	
 	}

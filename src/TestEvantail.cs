@@ -23,8 +23,8 @@ public class TestEvantail : MonoBehaviour {
 		for(int i = 0; i < listCards.Count; i++) {
 			Vector3 pos = localPosOffsetEventail+new Vector3(0,-radiusEventail,0);
 			// Cards are spread evenly over angleEventail, centred on straight up. With 5 cards and
-			// 60°, theta runs from 60° to 120° in 15° steps. A single card divides by zero.
-			float theta = Mathf.PI/2-angleEventail/2+i*angleEventail/(listCards.Count-1);
+			// 60°, theta runs from 60° to 120° in 15° steps. A single card stands straight up.
+			float theta = listCards.Count > 1 ? Mathf.PI/2-angleEventail/2+i*angleEventail/(listCards.Count-1) : Mathf.PI/2;
 			// The z term pushes each later card by i*cardZOffset, scaled by the radius, to set the
 			// stacking order.
 			pos+=radiusEventail * new Vector3(Mathf.Cos(theta),Mathf.Sin(theta),i*cardZOffset);

@@ -50,10 +50,10 @@ public class UrbanAirship : MonoBehaviour// Singleton
 		// UA
 		if (! manager) {
 			manager = this;
+			DontDestroyOnLoad(this.gameObject);
+		} else {
+			Destroy(this.gameObject);
 		}
-		// Runs even for a duplicate instance, so extra copies are kept across scenes without
-		// becoming manager.
-		DontDestroyOnLoad(this.gameObject);
 	}
 
 	void OnEnable ()

@@ -128,6 +128,22 @@ public class MenuRulesTests
 	}
 
 	[Fact]
+	public void Managers_TheSplashLoadedAgain_KeepTheFirstInstances()
+	{
+		using Game game = new Game();
+		game.ToMenu();
+		PrefabsManager prefabs = PrefabsManager.manager;
+		FlagsManager flags = FlagsManager.manager;
+		StoreKitANDROIDCustomManager store = StoreKitANDROIDCustomManager.manager;
+		Application.LoadLevel(0);
+		game.ToMenu();
+		Assert.Equal("Menu", Application.loadedLevelName);
+		Assert.True(prefabs && PrefabsManager.manager == prefabs);
+		Assert.True(flags && FlagsManager.manager == flags);
+		Assert.True(store && StoreKitANDROIDCustomManager.manager == store);
+	}
+
+	[Fact]
 	public void Purchase_TappedWhileTheMessageIsUp_IsIgnored()
 	{
 		using Game game = new Game();

@@ -255,6 +255,9 @@ public class MenuTests
 		game.Do("wait 0.1");
 		Assert.Contains("/activate?udid=" + AppSettings.manager.UDID, GameHost.Server.Requests);
 		Assert.True(GarlezoManager.manager.canDisplayMenuButton);
+		// A format that also asks for the old UDID gets it.
+		AppSettings.manager.commonParametersFormatString = "?udid={0}&udid_old={1}";
+		Assert.Equal("?udid=" + AppSettings.manager.UDID + "&udid_old=" + AppSettings.manager.UDID_old, AppSettings.manager.commonParametersString);
 		Activate("<GARLEZO><FLAG>1</FLAG><VALUE>Try our partner!</VALUE></GARLEZO>");
 		game.Do("wait 0.1");
 		Assert.Equal("Try our partner!", Label("GARLEZO_POPUP/Label"));

@@ -205,6 +205,22 @@ public class TableRulesTests
 		}
 	}
 
+	// ---- The bet display of a split ----
+
+	[Fact]
+	public void BetDisplay_SplitOfUnequalValues_CentresTheBackgroundBetweenItsChips()
+	{
+		using (Game game = new Game()) {
+			game.ToTable();
+			BetDisplay display = GameHost.Find("Bet_Slot1_Transform/BET_DISPLAY(Clone)").GetComponent<BetDisplay>();
+			// A split of 5 whose first hand doubled: 10 on one half, 5 on the other.
+			display.ShowSplit2(5);
+			display.ShowSplit1(10);
+			float betweenChips = (display.jeton_Left_PackedSprite_transform.localPosition.x + display.jeton_Right_PackedSprite_transform.localPosition.x) / 2;
+			Assert.Equal(betweenChips, GameHost.Find("Bet_Slot1_Transform/BET_DISPLAY(Clone)/Background8").transform.localPosition.x, 3);
+		}
+	}
+
 	// ---- A harmless mistake: a chip dropped on a slot already at the maximum ----
 
 	[Fact]

@@ -10,6 +10,11 @@ public class TableTests
 		return LANG.manager.TEXT(id);
 	}
 
+	static float LabelSize(string path)
+	{
+		return GameHost.Find(path).GetComponent<SpriteText>().characterSize;
+	}
+
 	[Fact]
 	public void EnterTable_ClosingThePopupAfterBuying_StartsTheGame()
 	{
@@ -164,6 +169,8 @@ public class TableTests
 
 			game.Do("tap SplitButton", "wait 5");
 			Assert.Equal("11", game.Shown("mainEventail/DISPLAY_ON_EVENTAIL(Clone)/HardValue/Text"));
+			// The two halves bet the same, so their labels are shrunk alike.
+			Assert.Equal(LabelSize("Bet_Slot1_Transform/BET_DISPLAY(Clone)/LeftLabel"), LabelSize("Bet_Slot1_Transform/BET_DISPLAY(Clone)/RightLabel"));
 			Assert.NotNull(game.Shown("DoubleButton/Text"));
 			Assert.Null(game.Shown("SplitButton/Text"));
 
