@@ -217,7 +217,7 @@ public class TableRulesTests
 			display.ShowSplit2(5);
 			display.ShowSplit1(10);
 			float betweenChips = (display.jeton_Left_PackedSprite_transform.localPosition.x + display.jeton_Right_PackedSprite_transform.localPosition.x) / 2;
-			Assert.Equal(betweenChips, GameHost.Find("Bet_Slot1_Transform/BET_DISPLAY(Clone)/Background8").transform.localPosition.x, 3);
+			Assert.Equal(betweenChips, display.background_Length_8_transform.localPosition.x, 3);
 		}
 	}
 
