@@ -12,12 +12,12 @@ public class InAppPurchaseTracking : MonoBehaviour {
 	public string hmacMd5Key;
 	
 	public string getMd5Hash(string key, string input) {
-		MD5.MD5 openWith = new MD5.MD5();
-		openWith.init();
-		string longString = input + "_" + key;
-		openWith.update(longString.ToCharArray(), (ulong)longString.Length);
-		openWith.md5final();
-		return openWith.toHexString();
+		MD5.MD5 md5 = new MD5.MD5();
+		md5.init();
+		string plaintext = input + "_" + key;
+		md5.update(plaintext.ToCharArray(), (ulong)plaintext.Length);
+		md5.md5final();
+		return md5.toHexString();
 	}
 	
 	string stringParametersBuyRequest(string cid, int c) {

@@ -72,14 +72,13 @@ public class UrbanAirship : MonoBehaviour// Singleton
 	// TOOLS
 	public string getMd5Hash(string key, string input)
 	{
-		MD5.MD5 md5Bis = new MD5.MD5 () ;
-		md5Bis.init ();
+		MD5.MD5 md5 = new MD5.MD5 () ;
+		md5.init ();
 		// The string hashed is the input, an underscore, then the key.
-		string argos = input + "_" + key;
-		md5Bis.update (argos.ToCharArray (), (ulong)argos.Length);
-		md5Bis.md5final ();
-		string result = md5Bis.toHexString ();
-		return result;
+		string plaintext = input + "_" + key;
+		md5.update (plaintext.ToCharArray (), (ulong)plaintext.Length);
+		md5.md5final ();
+		return md5.toHexString ();
 	}
 	
 	// COROUTINE
