@@ -80,8 +80,8 @@ public class Eventail : MonoBehaviour {
 			
 			// The spread is capped per card: with 60° over 4 cards and a 10° cap, cards are 10°
 			// apart and the fan spans 30°.
-			float nbAngle = Mathf.Min( angleEventail / nCards, maxAngleBetweenTwoCards );
-			float totalAngle = (nCards - 1) * nbAngle;
+			float angleBetweenTwoCards = Mathf.Min( angleEventail / nCards, maxAngleBetweenTwoCards );
+			float totalAngle = (nCards - 1) * angleBetweenTwoCards;
 			
 			// Starts from straight up plus half the span so the fan is centred on the vertical.
 			float localAngle = Mathf.PI / 2 + totalAngle / 2;
@@ -91,7 +91,7 @@ public class Eventail : MonoBehaviour {
     			// The circle centre is lowered by the radius so the middle card sits at the
     			// offset.
     			Vector3 localPos = localPosOffsetEventail + new Vector3 ( 0, -radiusEventail, 0);
-				float angle = localAngle - i * nbAngle;
+				float angle = localAngle - i * angleBetweenTwoCards;
 
 				if ( isCardZOffsetRelative ) {
     				// In relative mode the z step is also scaled by the radius.

@@ -219,8 +219,8 @@ public class GameManager : MonoBehaviour {
 
 	public void BuyChipsButtonHasBeenHit()
 	{
-		GameObject transitionNightMarket = Instantiate(PrefabsManager.manager.GetPrefab("INAPP_POPUP_ANDROID")) as GameObject;
-		Transform t = transitionNightMarket.transform;
+		GameObject inAppPopup = Instantiate(PrefabsManager.manager.GetPrefab("INAPP_POPUP_ANDROID")) as GameObject;
+		Transform t = inAppPopup.transform;
 		t.parent = cameraGuiTransform;
 		t.localPosition = new Vector3(0f, 0f, 5f);
 		t.localEulerAngles = Vector3.zero;
@@ -1441,9 +1441,9 @@ public class GameManager : MonoBehaviour {
 	/// </summary>
 	public Card.LOGCARD DealOneCard()
 	{
-		Card.LOGCARD card2 = dealersShoe[0];
+		Card.LOGCARD card = dealersShoe[0];
 		dealersShoe.RemoveAt(0);
-		return card2;
+		return card;
 	}
 
 	/// <summary>

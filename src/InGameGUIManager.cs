@@ -495,14 +495,14 @@ public class InGameGUIManager : MonoBehaviour
     {
 		packedSprite.gameObject.SetActiveRecursively(false);
     }
-	private void EnabledSpriteText(SpriteText packedSprite)
+	private void EnabledSpriteText(SpriteText spriteText)
     {
-		packedSprite.gameObject.SetActiveRecursively(true);
+		spriteText.gameObject.SetActiveRecursively(true);
     }
 	
-	private void DisabledSpriteText(SpriteText packedSprite)
+	private void DisabledSpriteText(SpriteText spriteText)
     {
-		packedSprite.gameObject.SetActiveRecursively(false);
+		spriteText.gameObject.SetActiveRecursively(false);
     }
 	
 	private void ResizeBetSlotPackedSprite(PackedSprite refPackedSprite, string textOnPackedSprite, SpriteText refLabel)
@@ -812,7 +812,7 @@ public class InGameGUIManager : MonoBehaviour
 	        return false;
 	    }
 		
-	    bool hasToShowUnitWarn = GameManager.manager.ChangeBetOnSlot(chipValue, slotIndex);
+	    bool chipsHasBeenCreated = GameManager.manager.ChangeBetOnSlot(chipValue, slotIndex);
        
 		this.UpdateLabelsAndClearOnBets();
         this.LoadChipsForBet();
@@ -821,7 +821,7 @@ public class InGameGUIManager : MonoBehaviour
 		// The "MAX_BET" text is shown unless GameManager returned true, in which case the added
 		// amount is shown instead, for example "+" with the chip value.
 		string text = LANG.manager.TEXT("MAX_BET");
-		if (hasToShowUnitWarn)
+		if (chipsHasBeenCreated)
 		{
 			text = "+" + Tools.ConvertIntToShortNumberWithLetter(chipValue);
 		}
@@ -842,7 +842,7 @@ public class InGameGUIManager : MonoBehaviour
 	        break;
 	    }
 			
-		return hasToShowUnitWarn;
+		return chipsHasBeenCreated;
     }
 	
 	public void BankButtonPressed()
@@ -1379,12 +1379,12 @@ private void HideOldHand()
         argsMove.Add("oncomplete", "Destroy");
         iTween.MoveTo(newChildOfMainEventailToDestroy, argsMove);
 
-        Hashtable argsRotate = new Hashtable();
-        argsRotate.Add("name", "ScaleTo " + newChildOfMainEventailToDestroy.GetInstanceID());
-        argsRotate.Add("scale", Vector3.one * disappearanceScale);
-        argsRotate.Add("easetype", disappearanceTranslationEaseType);
-        argsRotate.Add("time", disappearanceTime);
-        iTween.ScaleTo(newChildOfMainEventailToDestroy, argsRotate);
+        Hashtable argsScale = new Hashtable();
+        argsScale.Add("name", "ScaleTo " + newChildOfMainEventailToDestroy.GetInstanceID());
+        argsScale.Add("scale", Vector3.one * disappearanceScale);
+        argsScale.Add("easetype", disappearanceTranslationEaseType);
+        argsScale.Add("time", disappearanceTime);
+        iTween.ScaleTo(newChildOfMainEventailToDestroy, argsScale);
 
         for (int i = 0; i < mainEventailCardsList.Count; i++)
         {

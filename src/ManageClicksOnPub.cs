@@ -31,11 +31,11 @@ public class ManageClicksOnPub : MonoBehaviour {
 	
 	private void OpenWebView() {
 		if(touchCollider) {
-			PubDisplayPanel disableRendererIfTextureNotPresent = touchCollider.GetComponent<PubDisplayPanel>();
-			if(disableRendererIfTextureNotPresent) {
+			PubDisplayPanel pubDisplayPanel = touchCollider.GetComponent<PubDisplayPanel>();
+			if(pubDisplayPanel) {
 				// Throws if the panel's material name is unknown, since GetPubMaterial then
 				// returns null.
-				Ad ad = PubMaterialsManager.manager.GetPubMaterial(disableRendererIfTextureNotPresent.pubMaterialName).ad;
+				Ad ad = PubMaterialsManager.manager.GetPubMaterial(pubDisplayPanel.pubMaterialName).ad;
 				if(ad != null) {
 					string clickURL = ad.currAdInfo.adClickUrl;
 					if(!string.IsNullOrEmpty(clickURL)) {
@@ -47,7 +47,7 @@ public class ManageClicksOnPub : MonoBehaviour {
 					Debug.Log("NO ad");
 				}
 			} else {
-				Debug.Log("NO disableRendererIfTextureNotPresent");
+				Debug.Log("NO pubDisplayPanel");
 			}
 		}
 	}

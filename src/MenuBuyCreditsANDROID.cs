@@ -94,10 +94,10 @@ public class MenuBuyCreditsANDROID : MonoBehaviour
 	void DisplaySlidingGain(int nCredits)
 	{
 		// Feedback to player
-		GameObject blbl = Instantiate(PrefabsManager.manager.GetPrefab("GAIN_SLIDING_FADE_OUT")) as GameObject;
-		blbl.transform.position = this.transform.position + offsetPosSlidingTapjoyGain;
-		blbl.transform.localScale*=0.75f;
-		blbl.GetComponent<SpriteText>().Text = "+" + nCredits.ToString("N0",LANG.manager.cultureInfo);
+		GameObject gainSlidingGO = Instantiate(PrefabsManager.manager.GetPrefab("GAIN_SLIDING_FADE_OUT")) as GameObject;
+		gainSlidingGO.transform.position = this.transform.position + offsetPosSlidingTapjoyGain;
+		gainSlidingGO.transform.localScale*=0.75f;
+		gainSlidingGO.GetComponent<SpriteText>().Text = "+" + nCredits.ToString("N0",LANG.manager.cultureInfo);
 	}
 
 	void TapjoyCreditsEarned(int nCredits)

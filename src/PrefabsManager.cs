@@ -31,10 +31,10 @@ public class PrefabsManager : MonoBehaviour
 
 	public GameObject GetPrefab(string name)
 	{
-		PREFAB af = listPrefabs.Find(delegate(PREFAB p) {
+		PREFAB prefab = listPrefabs.Find(delegate(PREFAB p) {
 			return p.name.Equals(name);
 		});
 
-		return af!=null?af.prefab:null;
+		return prefab!=null?prefab.prefab:null;
 	}
 }
