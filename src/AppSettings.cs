@@ -75,18 +75,14 @@ public class AppSettings : MonoBehaviour {
 	 */
 	public string plateformName {
 		get {
-			string o = string.Empty;
-			o = "ANDROID";
-			return o;
+			return "ANDROID";
 		}
 	}
 
 	public string UDID_old {
 		
 		get {
-			string o = string.Empty;
-			o = SystemInfo.deviceUniqueIdentifier;
-			return o;
+			return SystemInfo.deviceUniqueIdentifier;
 		}
 	}
 

@@ -222,8 +222,8 @@ public class ChipsManager : MonoBehaviour {
 		// or less puts no chip on the top pile. Example with 12 chips: top is ceil(2.18), so 3;
 		// right is floor(3.27), so 3; left is 6. The three counts always sum to the total, so
 		// every list entry is used exactly once.
-		int numberOnTop = Mathf.CeilToInt(numberOfTotal>5?((float)numberOfTotal * (2f/11f)):0);
-		int numberOnRight = Mathf.FloorToInt((float)numberOfTotal * (3f/11f));
+		int numberOnTop = Mathf.CeilToInt(numberOfTotal>5?(numberOfTotal * (2f/11f)):0);
+		int numberOnRight = Mathf.FloorToInt(numberOfTotal * (3f/11f));
 		int numberOnLeft = numberOfTotal - numberOnTop - numberOnRight;
 
 		// Génération de la liste des prefab à utiler pour créer la pile ------------

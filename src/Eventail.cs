@@ -95,15 +95,15 @@ public class Eventail : MonoBehaviour {
 
 				if ( isCardZOffsetRelative ) {
     				// In relative mode the z step is also scaled by the radius.
-    				localPos += radiusEventail * new Vector3( Mathf.Cos( angle ) , Mathf.Sin( angle ), 1 * -i * cardZOffset );
+    				localPos += radiusEventail * new Vector3( Mathf.Cos( angle ) , Mathf.Sin( angle ), -i * cardZOffset );
 				} else {
     				localPos += radiusEventail * new Vector3( Mathf.Cos( angle ) , Mathf.Sin( angle ), 0 );
-    				localPos += 1 * -i * cardZOffset * new Vector3( 0, 0, 1 );
+    				localPos += -i * cardZOffset * new Vector3( 0, 0, 1 );
 				}
 				
 
 				ListPlaceholdersTransform[ i ].localPosition = localPos;
-				ListPlaceholdersTransform[ i ].localEulerAngles = new Vector3( 0, 0, (angle - Mathf.PI/2) * 180/Mathf.PI );
+				ListPlaceholdersTransform[ i ].localEulerAngles = new Vector3( 0, 0, (angle - Mathf.PI/2) * Mathf.Rad2Deg );
 			}			
 		}
 	}

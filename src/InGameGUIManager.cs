@@ -1086,7 +1086,6 @@ public class InGameGUIManager : MonoBehaviour
                 {
                     DisplayOnEventail current = displayOnEventailToUpdateDuringInitialDeal[index];
                     current.DisplayValueOfHand(current.hand);
-                    current.DisplayValueOfHand(current.hand);
 					if (current.hand.IsBlackjack())
 					{
                         current.DisplayResult(LANG.manager.TEXT("BLACKJACK"));
@@ -1751,7 +1750,6 @@ private void HideOldHand()
     {
         // Deletes the cards and displays of the initial-deal overview before play starts.
         DeleteGameObjectsOfList(listOfCardsForResult);
-        DeleteGameObjectsOfList(listOfDisplayOnEventail);
         DeleteGameObjectsOfList(listOfDisplayOnEventail);
         this.DisabledUIButton(this.DisplayAtEndInitialDealHasBeenSeenButton);
         yield return null;
