@@ -16,7 +16,7 @@ public class CartoucheResultatMainFinDePartie : MonoBehaviour {
 	
 	public enum			BackgroundState		{ NONE, NORMAL, LOSE, PUSH, WIN }
 	/// <summary>
-	/// NONE means no colour chosen yet; the shown code sets it back to NONE only in Hide.
+	/// NONE means no colour chosen yet; Hide sets it back to NONE.
 	/// </summary>
 	private BackgroundState	backgroundState = BackgroundState.NONE;
 	
@@ -50,7 +50,7 @@ public class CartoucheResultatMainFinDePartie : MonoBehaviour {
 		
 		GameObject gameObjectToScale = jetonPackedSprite.gameObject;
 		
-        // A new sparkle object is created on every win and parented to the banner; the shown code
+        // A new sparkle object is created on every win and parented to the banner; this class
         // never destroys it.
         GameObject starFX = Instantiate(PrefabsManager.manager.GetPrefab("STARS_WIN")) as GameObject;
         Tools.SetLayerRecursive(starFX.transform, LayerMask.NameToLayer("gui"));

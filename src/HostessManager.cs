@@ -8,10 +8,6 @@ using System.Collections.Generic;
 /// </summary>
 public class HostessManager : MonoBehaviour {
 
-	/// <summary>
-	/// Plays the hostess's media responses (animation and voice) to idle, game and technical events.
-	/// </summary>
-
 	public static HostessManager manager;
 	public STEP step;
 	public List<Animation> characterAnimations;

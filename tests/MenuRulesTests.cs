@@ -4,7 +4,7 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-/// <summary>The rules the menu, shop and service jobs rest on (issue 10), grouped as the issue lists them.</summary>
+/// <summary>The rules the menu, shop and service jobs rest on, grouped by rule.</summary>
 public class MenuRulesTests
 {
 	[Fact]

@@ -5,7 +5,7 @@ using System.Text;
 using UnityEngine;
 using Xunit;
 
-/// <summary>The menu, shop and service jobs (issue 10): one test a job, through the host's scenes and commands.</summary>
+/// <summary>The menu, shop and service jobs: one test a job, through the host's scenes and commands.</summary>
 public class MenuTests
 {
 	internal static string Url(string path) { return GameHost.Server.BaseUrl + path; }

@@ -4,7 +4,7 @@ using UnityEngine;
 using Xunit;
 using V = Card.CARDVALUE;
 
-/// <summary>The rules the table's jobs rest on (issue 9), grouped by rule.</summary>
+/// <summary>The rules the table's jobs rest on, grouped by rule.</summary>
 public class TableRulesTests
 {
 	/// <summary>"A K 7" gives an ace, a king and a seven (2 to 10, J, Q, K, A).</summary>

@@ -2,7 +2,7 @@ using UnityEngine;
 using Xunit;
 using V = Card.CARDVALUE;
 
-/// <summary>The table's jobs (issue 9), one test each, played by the host's typed commands.</summary>
+/// <summary>The table's jobs, one test each, played by the host's typed commands.</summary>
 public class TableTests
 {
 	static string Text(string id)
