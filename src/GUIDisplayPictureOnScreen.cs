@@ -32,7 +32,7 @@ public class GUIDisplayPictureOnScreen : MonoBehaviour {
 	}
 	
 	void Awake() {
-		screenRatio = (float)Screen.width / (float)Screen.height;
+		screenRatio = (float)Screen.width / Screen.height;
 		float textureIphoneRatio = textureIphoneRefSize.x / textureIphoneRefSize.y;
 		float textureIpadRatio = textureIpadRefSize.x / textureIpadRefSize.y;
 		if(Mathf.Abs(textureIphoneRatio - screenRatio) < Mathf.Abs(textureIpadRatio - screenRatio)) {

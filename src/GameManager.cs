@@ -120,7 +120,7 @@ public class GameManager : MonoBehaviour {
 		Vector3 screenPointDealer = camera3D.ViewportToWorldPoint(new Vector3(0f, 0.5f, croupiereTransform.position.z - camera3D.transform.position.z));
 		camera3D.transform.Translate(Vector3.right * (targetOffsetBetweenSideOfScreenAndDealer - screenPointDealer.x), Space.Self);
 
-		float currentRatio = ((float)Screen.width)/((float)Screen.height);
+		float currentRatio = ((float)Screen.width)/Screen.height;
 		float translationValue = (currentRatio - targetRatio) * 10f;
 		foreach(Transform guiToTranslate in guiTransformsToTranslate)
 		{
@@ -488,7 +488,7 @@ public class GameManager : MonoBehaviour {
 	{
 		// placementRate is the share of the full shoe already dealt, 0 on a fresh shoe and near 1
 		// when empty. With 8 sets and 312 cards left it is 1 - 312/416 = 0.25.
-		float placementRate = 1.0f - (float)dealersShoe.Count/(numberOfCardsets * 52f); // Compte que le nombre de cartes tirées
+		float placementRate = 1.0f - dealersShoe.Count/(numberOfCardsets * 52f); // Compte que le nombre de cartes tirées
 		// The discard pile moves by epaisseurDefausse scaled by placementRate/penetrationRate, so
 		// it reaches its full offset when the dealt share equals the penetration rate. A
 		// penetrationRate of 0 would divide by zero here.

@@ -224,7 +224,7 @@ public class SlotMachine : MonoBehaviour {
 		
 		wheel.mesh.uv = uvs;
 
-		return newUVY == target? true : false;
+		return newUVY == target;
 	}
 
 	// Use this for initialization
@@ -245,12 +245,12 @@ public class SlotMachine : MonoBehaviour {
 			Debug.Log("refColorsUVs[i] = " + refColorsUVs[i]);
 		}
 
-		Vector2[] uvs = new Vector2[4 * 1];
+		Vector2[] uvs = new Vector2[4];
 		// All wheels start on row 3, so at least four wheels are required.
-		uvs[0 * 1] = new Vector2(0.0f, 0.0f) + new Vector2(0, refColorsUVs[3]);
-		uvs[1 * 1] = new Vector2(uvSize.x, 0.0f) + new Vector2(0, refColorsUVs[3]);
-		uvs[2 * 1] = new Vector2(0.0f, uvSize.y) + new Vector2(0, refColorsUVs[3]);
-		uvs[3 * 1] = new Vector2(uvSize.x, uvSize.y) + new Vector2(0, refColorsUVs[3]);
+		uvs[0] = new Vector2(0.0f, 0.0f) + new Vector2(0, refColorsUVs[3]);
+		uvs[1] = new Vector2(uvSize.x, 0.0f) + new Vector2(0, refColorsUVs[3]);
+		uvs[2] = new Vector2(0.0f, uvSize.y) + new Vector2(0, refColorsUVs[3]);
+		uvs[3] = new Vector2(uvSize.x, uvSize.y) + new Vector2(0, refColorsUVs[3]);
 
 		foreach(MeshFilter wheel in wheels) {
 			wheel.mesh.uv = uvs;
